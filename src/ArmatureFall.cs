@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class ArmatureFall : MonoBehaviour
+{
+
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+using Random = UnityEngine.Random;
+
+public class MadChickenBehavior : MonoBehaviour
+{
+    [Header("<color=#c2a280>Quest Properties</color>")]
+    [SerializeField] private GameObject questChickenPathPrefab;
+
+    void Start()
+    {
+        EventManager.ChangePlotArcForAll += (plotArc) =>
+        {
+            StartCoroutine(StartMadChickenQuest(plotArc));
+        };
+    }
+
+    IEnumerator StartMadChickenQuest(EventManager.PlotArcTypes plotArc)
+    {
+        if (plotArc != EventManager.PlotArcTypes.FarmerArch) yield break;
+
+        var questChicken = Instantiate(questChickenPathPrefab);
+    }
+}
