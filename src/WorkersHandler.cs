@@ -40,7 +40,7 @@ public class WorkersHandler : MonoBehaviour
             if (worker != null && workingPlace != null)
             {
                 if (worker.GetWorkerType() == (WorkerBase.WorkerType)workingPlace.workingPlaceType ||
-                    (workingPlace is PrefabGenerator prefabGenerator && worker.GetWorkerType() == prefabGenerator.recipientType))
+                    (workingPlace is PrefabGenerator prefabGenerator && worker.GetWorkerType() == (WorkerBase.WorkerType)prefabGenerator.recipientType))
                 {
                     matchingWorkplaces.Add(workingPlace);
                 }

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The base of the player's components.
+/// </summary>
+public class PlayerRoot : MonoBehaviour
+{
+}

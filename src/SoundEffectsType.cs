@@ -1,0 +1,7 @@
+public enum SoundEffectsType
+{
+    Hammer,
+    TutorialSound,
+    CurrentTask,
+    MoneyProgressBar
+}
