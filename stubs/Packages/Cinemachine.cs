@@ -53,7 +53,7 @@ namespace Cinemachine
     /// The live camera is the enabled one of highest Priority; on a tie, the one enabled latest.
     public class CinemachineBrain : MonoBehaviour
     {
-        public ICinemachineCamera ActiveVirtualCamera => Object.FindObjectsOfType<CinemachineVirtualCamera>()
+        public ICinemachineCamera ActiveVirtualCamera => Object.FindObjectsOfType<CinemachineVirtualCamera>().Where(c => c.enabled)
             .OrderByDescending(c => c.Priority).ThenByDescending(c => c.enableOrder).FirstOrDefault();
     }
 
@@ -61,7 +61,7 @@ namespace Cinemachine
     {
         public static CinemachineCore Instance { get; } = new CinemachineCore();
 
-        public CinemachineBrain GetActiveBrain(int index) => Object.FindObjectsOfType<CinemachineBrain>().ElementAtOrDefault(index);
+        public CinemachineBrain GetActiveBrain(int index) => Object.FindObjectsOfType<CinemachineBrain>().Where(b => b.enabled).ElementAtOrDefault(index);
     }
 }
 

@@ -8,7 +8,7 @@ namespace UnityEngine
     {
         public float fieldOfView = 60;
 
-        public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera"));
+        public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
 
         /// The direction through a pixel, in the camera's own space at depth 1 (the screen centre looks along forward).
         Vector3 Through(Vector3 screenPos)

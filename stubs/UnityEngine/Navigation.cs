@@ -65,7 +65,7 @@ namespace UnityEngine
     {
         static partial void StepNavigation()
         {
-            foreach (AI.NavMeshAgent agent in Object.FindObjectsOfType<AI.NavMeshAgent>()) agent.Walk(Time.deltaTime);
+            foreach (AI.NavMeshAgent agent in Object.FindObjectsOfType<AI.NavMeshAgent>()) if (agent.enabled) agent.Walk(Time.deltaTime);
         }
     }
 }

@@ -63,7 +63,7 @@ namespace UnityEngine
                 if (!go.activeInHierarchy || go.destroyed) continue;
                 if (go is T found) yield return found;
                 foreach (Component c in go.components.ToArray())
-                    if (c is T t && !c.destroyed && (c is not Behaviour b || b.enabled)) yield return t;
+                    if (c is T t && !c.destroyed) yield return t;
             }
         }
     }
