@@ -24,6 +24,7 @@ namespace UnityEngine
             QualitySettings.vSyncCount = 1;
             Gizmos.color = Color.white;
             Gizmos.matrix = Matrix4x4.identity;
+            Gizmos.wireCubes.Clear();
             RenderSettings.skybox = null;
         }
     }
@@ -58,13 +59,15 @@ namespace UnityEngine
         public static int graphicsMemorySize => 0;
     }
 
-    /// Nothing is drawn here: the calls only keep the colour and matrix.
+    /// Nothing is drawn here: the calls keep the colour and matrix, and a wire cube is recorded for a host to read.
     public static class Gizmos
     {
         public static Color color { get; set; } = Color.white;
         public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
+        /// For a host to read: each wire cube drawn, with the colour and matrix at the call.
+        public static readonly List<(Color color, Matrix4x4 matrix, Vector3 center, Vector3 size)> wireCubes = new();
         public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
+        public static void DrawWireCube(Vector3 center, Vector3 size) => wireCubes.Add((color, matrix, center, size));
     }
 
     public static class ScreenCapture
