@@ -105,6 +105,7 @@ public class MusicPlayManager : MonoBehaviour
                 audioSource.clip = track;
                 audioSource.PlayOneShot(track);
                 yield return new WaitForSeconds(loopDelay - 0.1f);
+                StartCoroutine(PlayRepeat());
                 break;
             case Loop.UntilPlayedXTimes: //repeat #x
                 StartCoroutine(PlayRepeat());
