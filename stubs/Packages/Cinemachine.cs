@@ -50,10 +50,18 @@ namespace Cinemachine
         public bool m_AvoidObstacles;
     }
 
-    /// The live camera is the enabled one of highest Priority; on a tie, the one enabled latest.
+    /// The live camera is the enabled one of highest Priority; on a tie, the one enabled latest. Like the engine's
+    /// brain, it picks it in its LateUpdate: a camera enabled since then is not live yet (before the first pick, or
+    /// once the live one is destroyed, it picks at once).
     public class CinemachineBrain : MonoBehaviour
     {
-        public ICinemachineCamera ActiveVirtualCamera => Object.FindObjectsOfType<CinemachineVirtualCamera>().Where(c => c.enabled)
+        ICinemachineCamera live;
+
+        public ICinemachineCamera ActiveVirtualCamera => live as CinemachineVirtualCamera ? live : Pick();
+
+        void LateUpdate() => live = Pick();
+
+        ICinemachineCamera Pick() => Object.FindObjectsOfType<CinemachineVirtualCamera>().Where(c => c.enabled)
             .OrderByDescending(c => c.Priority).ThenByDescending(c => c.enableOrder).FirstOrDefault();
     }
 
