@@ -119,6 +119,7 @@ public class StoryTests : World
             w = Worker<BlackSmithBehavior>("BlackSmith", V(8, 0, 6));
         });
         Host.Resource("BlackSmithDialogs/BlackSmithGateKeeperArchDialog", Graph(Sentence("BlackSmith", "Hi.")));
+        UnityEngine.Random.InitState(0);
         Arc(PlotArcTypes.GateKeeperArch);
         Host.Tap(KeyCode.C);
         Host.Run(5);
@@ -153,6 +154,28 @@ public class StoryTests : World
         SceneManager.LoadSceneAsync("Nails", LoadSceneMode.Additive);
         Host.Run(4.1f);
         Assert.Equal("Nails done.", text.text);
+    }
+
+    [Fact]
+    public void TheFarmerOnlyIdlesAndTalksWithoutWalking()
+    {
+        TMP_Text text = null;
+        DialogStarter p = null;
+        FarmerBehavior f = null;
+        Host.Build(() =>
+        {
+            p = Player(Dialog(out _, out text, out _));
+            f = Worker<FarmerBehavior>("Farmer", V(6, 0, 0));
+            f.Set("_animator", f.GetComponent<Animator>());
+        });
+        Host.Resource("FarmerDialogs/FarmerFarmerArchDialog", Graph(Sentence("Farmer", "Hey.")));
+        ScriptableObject.CreateInstance<IsSittingTRUE>().OnStateEnter(p.GetComponent<Animator>(), default, 0);
+        UnityEngine.Random.InitState(0);
+        Arc(PlotArcTypes.FarmerArch);
+        Host.Run(11);
+        Host.Tap(KeyCode.C);
+        Host.Run(2);
+        Assert.Equal(("Hey.", V(6, 0, 0)), (text.text, f.transform.position));
     }
 
     [Fact] // J5
