@@ -287,7 +287,7 @@ public class PlayerCameraTests : World
             Zone(default, 4).transform.localScale = Zone(V(3, 0, 0), 4).transform.localScale = V(4, 1, 1);
             Zone(V(10, 0, 0), 0);
             c = Make<CinemachineCollider>(V(-10, 0, 0), typeof(VCam), typeof(DynamicAvoidObstacles), typeof(BoxCollider), typeof(Rigidbody));
-            c.GetComponent<DynamicAvoidObstacles>().Set("targetLayerName", "Water");
+            Host.Layer(4, "CameraCollider");
         });
         bool[] on = new[] { -10, -1, 1.5f, 4, 10 }.Select(x => { c.transform.position = V(x, 0, 0); Frame(); return c.m_AvoidObstacles; }).ToArray();
         Assert.Equal(new[] { false, true, true, true, false }, on);

@@ -102,6 +102,9 @@ namespace UnityEngine
             Frame();
         }
 
+        /// Names a layer, as the project's tag and layer settings do, for LayerMask.NameToLayer.
+        public static void Layer(int index, string name) => LayerMask.SetLayerName(index, name);
+
         public static void Mouse(float x, float y) => Input.mousePosition = new Vector3(x, y, 0);
         public static void Axis(string name, float value) => Input.SetAxis(name, value);
 
