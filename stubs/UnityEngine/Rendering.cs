@@ -95,17 +95,9 @@ namespace UnityEngine
 
     public class Material : Object { }
 
-    public class Texture : Object
-    {
-        public int width { get; protected set; }
-        public int height { get; protected set; }
-    }
+    public class Texture : Object { }
 
-    public class Texture2D : Texture
-    {
-        public Texture2D() { }
-        public Texture2D(int width, int height) => (this.width, this.height) = (width, height);
-    }
+    public class Texture2D : Texture { }
 
     public class RenderTexture : Texture { }
 
