@@ -9,7 +9,6 @@ namespace UnityEngine
         internal static double now, real;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float fixedDeltaTime => deltaTime;
         public static float timeScale { get; set; } = 1;
         public static float time => (float)now;
         public static float realtimeSinceStartup => (float)real;

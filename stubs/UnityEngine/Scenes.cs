@@ -40,14 +40,13 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
         public bool isLoaded { get; internal set; }
-        public bool IsValid() => name != null;
     }
 
     /// Loading and unloading finish at once: a load builds the scene's objects before it returns, an unload
     /// destroys them at the end of the frame. Every load is additive (the only mode the game uses).
     public static class SceneManager
     {
-        /// Like the engine, finds only a loaded scene; any other name gives an invalid Scene.
+        /// Like the engine, finds only a loaded scene; any other name gives a Scene that is not loaded.
         public static Scene GetSceneByName(string name) =>
             Host.loadedScenes.Contains(name) ? new Scene { name = name, isLoaded = true } : default;
 
