@@ -19,7 +19,7 @@ namespace UnityEngine
             if (fields.TryGetValue(type, out FieldInfo[] found)) return found;
             var list = new List<FieldInfo>();
             for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
-                list.AddRange(t.GetFields(Instance).Where(f => !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField)))
+                list.AddRange(t.GetFields(Instance).Where(f => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField)))
                     && Serializable(f.FieldType)));
             return fields[type] = list.ToArray();
         }
@@ -28,7 +28,7 @@ namespace UnityEngine
             t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)
             || (t.IsArray ? t.GetArrayRank() == 1 && Serializable(t.GetElementType())
             : IsList(t) ? Serializable(t.GetGenericArguments()[0])
-            : t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t) && !t.IsAbstract && t.Namespace?.StartsWith("System") != true);
+            : t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t) && !t.IsAbstract && t.Namespace?.StartsWith("System") != true);
 
         static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
 
