@@ -48,8 +48,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) => this.seconds = seconds;
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
     public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
@@ -73,6 +71,5 @@ namespace UnityEngine
     {
         internal bool done;
         public bool isDone => done;
-        public float progress => done ? 1 : 0;
     }
 }

@@ -163,10 +163,10 @@ namespace UnityEngine
             else if (c is Behaviour b) Wake(b);
         }
 
-        internal static void WakeAll(IEnumerable<Component> list = null)
+        static void WakeAll()
         {
-            Component[] all = (list ?? waking).ToArray();
-            if (list == null) waking.Clear();
+            Component[] all = waking.ToArray();
+            waking.Clear();
             foreach (Behaviour b in all.OfType<Behaviour>()) Wake(b);
         }
 

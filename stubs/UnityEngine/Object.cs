@@ -24,24 +24,15 @@ namespace UnityEngine
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => $"{name} ({GetType().Name})";
 
-        public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            GameObject copy = Serializer.Clone(source, parent, out var map);
-            return (T)map[original];
-        }
-
+        public static T Instantiate<T>(T original) where T : Object => Copy(original, null, null, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => Copy(original, parent, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            Instantiate(original, position, rotation, null);
+            Copy(original, null, position, rotation);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
+            Copy(original, parent, position, rotation);
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            GameObject copy = Serializer.Clone(source, parent, out var map, position, rotation);
-            return (T)map[original];
-        }
+        static T Copy<T>(T original, Transform parent, Vector3? position, Quaternion? rotation) where T : Object =>
+            (T)Serializer.Clone(original as GameObject ?? (original as Component)?.gameObject, parent, position, rotation)[original];
 
         public static void Destroy(Object obj) => Host.Destroy(obj);
 

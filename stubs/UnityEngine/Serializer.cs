@@ -75,11 +75,10 @@ namespace UnityEngine
             return System.Convert.ChangeType(value, type.IsEnum ? Enum.GetUnderlyingType(type) : type);
         }
 
-        /// Copies an object with its children and components; map takes each original to its copy.
-        internal static GameObject Clone(GameObject source, Transform parent, out Dictionary<object, object> map,
-            Vector3? position = null, Quaternion? rotation = null)
+        /// Copies an object with its children and components; the map it returns takes each original to its copy.
+        internal static Dictionary<object, object> Clone(GameObject source, Transform parent, Vector3? position, Quaternion? rotation)
         {
-            map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+            var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var made = new List<Component>();
             GameObject copy = Copy(source, parent, map, made);
             foreach (var pair in map.ToArray())
@@ -93,7 +92,7 @@ namespace UnityEngine
                 copy.transform.rotation = rotation.Value;
             }
             foreach (Component c in made) Host.Added(c);
-            return copy;
+            return map;
         }
 
         static GameObject Copy(GameObject source, Transform parent, Dictionary<object, object> map, List<Component> made)
