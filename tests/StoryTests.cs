@@ -178,6 +178,20 @@ public class StoryTests : World
         Assert.Equal(("Hey.", V(6, 0, 0)), (text.text, f.transform.position));
     }
 
+    [Fact]
+    public void AFarmerWithoutHisAnimatorLogsTheErrorAndTheDialogGoesOn()
+    {
+        TMP_Text text = null;
+        DialogStarter p = null;
+        Host.Build(() => { p = Player(Dialog(out _, out text, out _)); Worker<FarmerBehavior>("Farmer", V(2, 0, 0)); });
+        Host.Resource("FarmerDialogs/FarmerFarmerArchDialog", Graph(Sentence("Farmer", "Hey.")));
+        ScriptableObject.CreateInstance<IsSittingTRUE>().OnStateEnter(p.GetComponent<Animator>(), default, 0);
+        Arc(PlotArcTypes.FarmerArch);
+        Host.Tap(KeyCode.C);
+        Host.Run(2);
+        Assert.Equal((true, "Hey."), (Logged(LogType.Exception, "NullReference"), text.text));
+    }
+
     [Fact] // J5
     public void MinerWorksAtHisGeneratorAddsABlockAndGoesToHisArcPlace()
     {

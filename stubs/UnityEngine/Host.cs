@@ -287,7 +287,7 @@ namespace UnityEngine
                 IEnumerator top = c.stack.Peek();
                 bool moved;
                 try { moved = top.MoveNext(); }
-                catch (Exception e) { Debug.LogException(e); moved = false; c.stack.Clear(); }
+                catch (Exception e) { Debug.LogException(e); StopCoroutines(x => x == c); return; }
                 if (c.done) return;
                 if (!moved)
                 {
