@@ -43,13 +43,14 @@ T Ui<T>(string name, Transform parent, float x, float y) where T : Component
     return component;
 }
 
-Animator playerAnimator = null;
+Animator playerAnimator = null, blacksmithAnimator = null;
 GameObject window = null;
 TMP_Text characterName = null, sentence = null, task = null;
 var buttons = new Button[2];
 var labels = new TMP_Text[2];
 Host.Build(() =>
 {
+    new GameObject("EventManager").AddComponent<EventManager>();
     var canvas = new GameObject("Canvas", typeof(Canvas), typeof(GraphicRaycaster)).transform;
     canvas.position = new Vector3(960, 540, 0);
     new GameObject("EventSystem", typeof(EventSystem));
@@ -86,6 +87,9 @@ Host.Build(() =>
     var blacksmith = new GameObject("BlackSmith", typeof(BoxCollider), typeof(Animator), typeof(NavMeshAgent)) { layer = WorkerLayer };
     blacksmith.transform.position = new Vector3(8, 0, 6);
     blacksmith.AddComponent<BlackSmithBehavior>();
+    blacksmithAnimator = blacksmith.GetComponent<Animator>();
+    var forge = new GameObject("Forge").AddComponent<WorkingPlace>().Set("_workDuration", 20f);
+    forge.transform.position = new Vector3(10, 0, 6);
 });
 
 string shown = "";
@@ -105,8 +109,12 @@ void Watch(float seconds, Func<bool> until)
     }
 }
 
-Console.WriteLine("The player walks into the village; the blacksmith works by the forge.");
-Host.Frame();
+Console.WriteLine("The player walks into the village.");
+UnityEngine.Random.InitState(0);
+Watch(3, () => task.text != "");
+Console.WriteLine($"Task: {task.text}");
+Watch(30, () => blacksmithAnimator.GetBool("isWorking"));
+if (blacksmithAnimator.GetBool("isWorking")) Console.WriteLine("The blacksmith works by the forge.");
 Console.WriteLine("[C] The player sits down.");
 Host.Tap(KeyCode.C);
 ScriptableObject.CreateInstance<IsSittingTRUE>().OnStateEnter(playerAnimator, default, 0);

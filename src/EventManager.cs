@@ -1,9 +1,11 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// The game's static event hub: the current plot arc and the player's input events.
+/// It sits on an object in the first scene and announces the current arc when play starts.
 /// </summary>
-public static class EventManager
+public class EventManager : MonoBehaviour
 {
     public enum PlotArcTypes
     {
@@ -26,6 +28,11 @@ public static class EventManager
     public static event Action ChangePlayerPosition;
 
     private static PlotArcTypes currentArchType;
+
+    private void Start()
+    {
+        ChangePlotArc(GetCurrentArchType());
+    }
 
     public static PlotArcTypes GetCurrentArchType()
     {

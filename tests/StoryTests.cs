@@ -101,8 +101,11 @@ public class StoryTests : World
         var got = new List<PlotArcTypes>();
         ChangePlotArcForAll += _ => got.Add(GetCurrentArchType());
         ChangePlotArcForAll += got.Add;
+        Host.Build(() => Make<EventManager>());
+        Host.Frame();
         Arc(PlotArcTypes.FarmerArch);
-        Assert.Equal(new[] { PlotArcTypes.FarmerArch, PlotArcTypes.FarmerArch }, got);
+        Host.Frame();
+        Assert.Equal(new[] { PlotArcTypes.NullArch, PlotArcTypes.NullArch, PlotArcTypes.FarmerArch, PlotArcTypes.FarmerArch }, got);
     }
 
     [Fact] // J4
