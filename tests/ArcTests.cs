@@ -310,8 +310,9 @@ public class ArcTests : World
     {
         DialogBehaviour db = null;
         TMP_Text t = null;
-        Host.Build(() => { db = Dialog(out _, out _, out _); t = Make<TextMeshProUGUI>(default, typeof(ClickToCountinueHandler)); });
+        Host.Build(() => { db = Dialog(out TMP_Text n, out _, out _); t = Ui<TextMeshProUGUI>(n.transform.parent); t.gameObject.AddComponent<ClickToCountinueHandler>(); });
         Host.Frame();
+        t.transform.parent.gameObject.SetActive(false); // the window is shut between dialogs
         db.StartDialog(Graph(Sentence("A", "b")));
         Host.Run(1.6f);
         Assert.Equal(0, t.color.a);

@@ -34,6 +34,7 @@ public class StoryTests : World
         DialogBehaviour.LoadInterctionScene += type => loaded = type;
         DialogBehaviour.OnDialogStartedAction += () => started++;
 
+        dialog.StartDialog(null);
         dialog.StartDialog(graph);
         Host.Frame();
         Assert.True(DialogBehaviour.isDialogStarted);

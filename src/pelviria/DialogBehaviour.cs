@@ -30,18 +30,18 @@ namespace pelviria
 
         public void StartDialog(DialogNodeGraph dialogNodeGraph)
         {
-            if (isDialogStarted)
+            if (isDialogStarted || dialogNodeGraph == null)
                 return;
 
             isDialogStarted = true;
             currentNodeGraph = dialogNodeGraph;
-            OnDialogStartedAction?.Invoke();
 
             // The first node is the sentence with no parent but with a child, else the list's first node.
             Node firstNode = dialogNodeGraph.nodesList.OfType<SentenceNode>()
                 .FirstOrDefault(node => node.parentNode == null && node.childNode != null) ?? dialogNodeGraph.nodesList.FirstOrDefault();
 
             dialogDisplayer.ShowDialog(firstNode);
+            OnDialogStartedAction?.Invoke();
         }
 
         private void FinishDialog()
