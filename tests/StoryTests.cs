@@ -264,8 +264,8 @@ public class StoryTests : World
         TMP_Text t = null;
         RectTransform img = null;
         TutorialAuto ta = null;
-        DialogNodeGraph g = Graph(Sentence("Press C", ""), Sentence("Next", ""));
-        g.nodesList.Insert(0, Sentence("Lone", ""));
+        DialogNodeGraph g = Graph(Sentence("Tutor", "Press C"), Sentence("Tutor", "Next"));
+        g.nodesList.Insert(0, Sentence("Tutor", "Lone"));
         Host.Build(() => { a = Sounds(); ta = Tutorial(g, out t, out img); });
         Host.Run(1.05f);
         Assert.Equal(("Press C", new Vector2(-146, 211)), (t.text, img.anchoredPosition));

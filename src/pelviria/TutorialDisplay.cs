@@ -29,8 +29,7 @@ namespace pelviria
             // Matches the 1-second slide, so the text is set only once the panel is in place.
             yield return new WaitForSeconds(1);
 
-            // The prompt text comes from the node's character name, not its sentence text.
-            taskText.text = node.GetSentenceCharacterName();
+            taskText.text = node.GetSentenceText();
 
             taskEffect.Refresh();
 
