@@ -20,7 +20,7 @@ public class MoveOnClick : MonoBehaviour, ITriggerHandler
     private void Start ()
     {
         meshRenderer = GetComponent <SkinnedMeshRenderer> ();
-        progressPerHit = 100 / amountOfHits;
+        progressPerHit = 100f / amountOfHits;
     }
 
     public void OnTriggerActivated(Collider other)

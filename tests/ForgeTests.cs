@@ -193,16 +193,17 @@ public class ForgeTests : World
     {
         AudioSource au = null;
         MoveOnClick n = null;
-        Host.Build(() => { au = Sounds(); n = Nail(default, 2); });
+        Host.Build(() => { au = Sounds(); n = Nail(default, 3); });
         int done = 0, fx = 0;
         MoveOnClick.OnNailFinished += () => done++;
         MoveOnClick.PerformCameraEffect += () => fx++;
         Host.Frame();
         n.OnTriggerActivated(null);
-        Assert.Equal((50, 0, 1), (W(n), done, au.oneShots));
+        Assert.Equal((33, 0, 1), (W(n), done, au.oneShots));
+        n.OnTriggerActivated(null);
         n.OnTriggerActivated(null);
         Host.Frame();
-        Assert.Equal((100, 1, 2, 2, true), (W(n), done, fx, au.oneShots, n == null));
+        Assert.Equal((100, 1, 3, 3, true), (W(n), done, fx, au.oneShots, n == null));
     }
 
     [Fact] // J36
