@@ -213,7 +213,7 @@ public class ForgeTests : World
         Transform cam = null;
         Host.Build(() =>
         {
-            n = Enumerable.Range(0, 4).Select(_ => Nail(default, 1)).ToArray();
+            n = Enumerable.Range(0, 8).Select(_ => Nail(default, 1)).ToArray();
             cam = Make<CameraNailFocusController>(default, typeof(CinemachineVirtualCamera))
                 .Set("viewPoints", new[] { Make("A", V(0, 0, 9)).transform, Make("B", V(5, 0, 0)).transform }).transform;
         });
@@ -226,6 +226,9 @@ public class ForgeTests : World
         Assert.False(cam.position == V(0, 0, 9));
         Host.Run(.2f);
         Assert.True(cam.position == V(0, 0, 9));
+        foreach (MoveOnClick x in n.Skip(4)) x.OnTriggerActivated(null);
+        Host.Run(5.1f);
+        Assert.True(cam.position == V(5, 0, 0));
     }
 
     [Fact] // J37
