@@ -28,7 +28,7 @@ public class TestShokBlin : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows the advice on a hide signal, and also when an action has already run.
+    /// Hides the advice and starts a minigame on the first hide signal; shows the advice while no action has run.
     /// </summary>
     private void HandleAppearance(bool needToShow)
     {
@@ -38,7 +38,7 @@ public class TestShokBlin : MonoBehaviour
 
             InvokeRandomAction();
         }
-        else
+        else if (!isActionPerformed)
         {
             ShowAdviceText();
         }

@@ -137,6 +137,7 @@ public class ForgeTests : World
         Assert.Equal(0, bg.color.a);
         Host.Run(1.2f);
         Assert.Equal(.8f, bg.color.a, 3);
+        Transform ht = h.transform;
         for (int i = 0; i < 2; i++)
         {
             MoveOnClick n = Assert.Single(Object.FindObjectsOfType<MoveOnClick>());
@@ -144,7 +145,6 @@ public class ForgeTests : World
             n.OnTriggerActivated(null);
             Host.Frames(2);
         }
-        Transform ht = h.transform;
         Host.Run(1.5f);
         Assert.Equal((1, true, 53f, 0f, true), (end, h == null, ht.position.x, bg.color.a, Object.FindObjectOfType<Light>() == null));
         Host.Run(.5f);

@@ -244,7 +244,7 @@ public class SceneTests : World
         foreach (ClickableButton b in Clickers) b.OnPointerClick(null);
         Assert.False(L("PotterWork"));
         Host.Run(.6f);
-        Assert.Equal((true, 100f), (L("PotterWork"), pot.GetBlendShapeWeight(0)));
+        Assert.Equal((true, 100f, false), (L("PotterWork"), pot.GetBlendShapeWeight(0), Logged(LogType.Exception, "")));
     }
 
     [Fact] // J28

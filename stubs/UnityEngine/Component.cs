@@ -7,7 +7,7 @@ namespace UnityEngine
     public class Component : Object
     {
         public GameObject gameObject { get; internal set; }
-        public Transform transform => gameObject.transform;
+        public Transform transform => !destroyed ? gameObject.transform : throw new NullReferenceException($"The {GetType().Name} has been destroyed but is still used.");
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public override string name { get => gameObject.name; set => gameObject.name = value; }
 
