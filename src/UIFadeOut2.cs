@@ -15,5 +15,6 @@ public class UIFadeOut2 : MonoBehaviour
     {
         overlay.color = new Color(overlay.color.r, overlay.color.g, overlay.color.b, 1f);
         yield return overlay.DOFade(0f, fadeDuration).WaitForCompletion();
+        overlay.raycastTarget = false;
     }
 }

@@ -226,7 +226,7 @@ public class SoundUiTests : World
         Assert.Equal((PlayState.Playing, "track"), (d.state, P(s)));
         Assert.InRange(o.color.a, .5f, 1f);
         Host.Run(2);
-        Assert.Equal((0f, "track track", false), (o.color.a, P(s), s.isPlaying));
+        Assert.Equal((0f, "track track", false, false), (o.color.a, P(s), s.isPlaying, o.raycastTarget));
     }
 
     [Fact] // J64
