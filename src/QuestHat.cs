@@ -53,4 +53,8 @@ public class QuestHat : MonoBehaviour
         }
     }
 
+    private void OnDestroy()
+    {
+        EventManager.TriedToInteract -= SetupHat;
+    }
 }

@@ -259,6 +259,10 @@ public class ArcTests : World
         Assert.Equal((Vector3.one * 2, true), (ph.localScale, (bool)q));
         Host.Run(0.55f);
         Assert.Equal((Vector3.one * 1.4f, false), (ph.localScale, (bool)q));
+        bool heard = false;
+        TriedToInteract += () => heard = true;
+        InvokeTriedToInteract();
+        Assert.True(heard);
     }
 
     [Fact]
