@@ -25,4 +25,10 @@ public class RotatingPrefabSpawner : MonoBehaviour
     {
         Destroy(prefabClone);
     }
+
+    private void OnDestroy()
+    {
+        RotateObjectPlace.ShowUpPrefab -= SpawnPrefab;
+        RotateObjectPlace.DeletePrefab -= DestroyPrefab;
+    }
 }

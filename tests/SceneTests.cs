@@ -115,6 +115,9 @@ public class SceneTests : World
         Assert.Equal((true, V(0, 1, -8)), (L("ObjectRotating"), vase.transform.position));
         Host.Tap(KeyCode.E);
         Assert.Equal((false, false, true), ((bool)vase, L("ObjectRotating"), cam.enabled));
+        Host.Tap(KeyCode.E);
+        Host.Run(.6f);
+        Assert.Single(Object.FindObjectsOfType<ObjectRotator>());
     }
 
     [Fact]
