@@ -34,4 +34,9 @@ public class PhotoModeButtonsHandler : MonoBehaviour
             button.gameObject.SetActive(isActive);
         }
     }
+
+    private void OnDestroy()
+    {
+        PhotoModeHandler.OnTakeScreenshot -= HandleButtons;
+    }
 }
