@@ -39,4 +39,10 @@ public class HammerCameraEffectHandler : MonoBehaviour
             });
         
     }
+
+    private void OnDestroy()
+    {
+        MoveOnClick.PerformCameraEffect -= ShakeCamera;
+        ForgeHammerHandler.PerformCameraEffect -= ShakeCamera;
+    }
 }
