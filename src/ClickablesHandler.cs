@@ -66,4 +66,10 @@ public class ClickablesHandler : MonoBehaviour
         while (spawningZone.Cast<Transform>().Any(child =>Vector3.Distance(child.GetComponent<RectTransform>().anchoredPosition, pos) < 120f));
         return pos;
     }
+
+    private void OnDestroy()
+    {
+        TestShokBlin.ClikerType -= PerformClickerSpawning;
+        ClickableButton.OnClicked -= IsQuestCompleted;
+    }
 }

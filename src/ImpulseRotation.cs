@@ -54,4 +54,9 @@ public class ImpulseRotation : MonoBehaviour
             JugRotationEvent?.Invoke(false);
         }
     }
+
+    private void OnDestroy()
+    {
+        SliderEventHandler.SliderValue -= UpdatePotAppearance;
+    }
 }

@@ -19,4 +19,9 @@ public class PotHandler : MonoBehaviour
     void Update()
     {
     }
+
+    private void OnDestroy()
+    {
+        SlidersHandler.QuestCompleteEvent -= UpdatePotState;
+    }
 }

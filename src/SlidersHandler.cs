@@ -65,4 +65,9 @@ public class SlidersHandler : MonoBehaviour
     private void OnSliderComplete()
     {
     }
+
+    private void OnDestroy()
+    {
+        TestShokBlin.SliderType -= SpawnSlider;
+    }
 }

@@ -97,4 +97,12 @@ public class TestShokBlin : MonoBehaviour
     {
         EndGame?.Invoke(SceneHandler.InteractionTypes.PotterWork);
     }
+
+    private void OnDestroy()
+    {
+        SliderEventHandler.OnSliderComplete -= InvokeRandomAction;
+        ClickablesHandler.QuestCompleted -= InvokeRandomAction;
+        SlidersHandler.QuestCompleteEvent -= QuestComplited;
+        ImpulseRotation.JugRotationEvent -= HandleAppearance;
+    }
 }

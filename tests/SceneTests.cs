@@ -44,10 +44,9 @@ public class SceneTests : World
 
     void Pottery(int seed, int sliders)
     {
-        Random.InitState(seed);
-        Host.Build(() =>
+        Host.Build(Sh);
+        Host.Scene("PotterWorkScene", () =>
         {
-            Sh();
             ImpulseRotation jug = Make<ImpulseRotation>(default, typeof(Rigidbody), typeof(Animator));
             ja = jug.GetComponent<Animator>();
             pot = Make<PotHandler>(default, typeof(SkinnedMeshRenderer)).GetComponent<SkinnedMeshRenderer>();
@@ -68,7 +67,13 @@ public class SceneTests : World
                 g.AddComponent<SliderEventHandler>();
             }));
         });
-        Host.Scene("PotterWorkScene", () => { });
+        Play(seed);
+    }
+
+    static void Play(int seed)
+    {
+        Random.InitState(seed);
+        SceneManager.LoadSceneAsync("PotterWorkScene", LoadSceneMode.Additive);
         Host.Frame();
     }
 
@@ -242,12 +247,18 @@ public class SceneTests : World
     public void SpinHidesTheAdviceAndPlaysMiniGamesUntilTheSlidersEndThePotteryScene()
     {
         Pottery(1, 0); // clicker, then slider
-        Host.Tap(KeyCode.Space);
-        Assert.Equal((false, true), ((bool)adv, Clickers.Any()));
-        foreach (ClickableButton b in Clickers) b.OnPointerClick(null);
-        Assert.False(L("PotterWork"));
-        Host.Run(.6f);
-        Assert.Equal((true, 100f, false), (L("PotterWork"), pot.GetBlendShapeWeight(0), Logged(LogType.Exception, "")));
+        int ends = 0;
+        TestShokBlin.EndGame += _ => ends++;
+        for (int play = 1; play <= 2; play++)
+        {
+            if (play > 1) Play(1); // the pottery scene loaded again
+            Host.Tap(KeyCode.Space);
+            Assert.Equal((false, true), ((bool)adv, Clickers.Any()));
+            foreach (ClickableButton b in Clickers) b.OnPointerClick(null);
+            Assert.Equal((play, 100f, false), (ends, pot.GetBlendShapeWeight(0), L("PotterWork")));
+            Host.Run(.6f);
+            Assert.False(Logged(LogType.Exception, ""));
+        }
     }
 
     [Fact] // J28
@@ -273,8 +284,9 @@ public class SceneTests : World
     public void SliderTurnsMovesReportsAndAtHundredShrinksAndCompletesThePot()
     {
         Pottery(14, 1); // slider, then slider
-        float got = -1;
+        float got = -1, shaped = 0;
         SliderEventHandler.SliderValue += v => got = v;
+        SlidersHandler.QuestCompleteEvent += () => shaped = pot.GetBlendShapeWeight(0);
         Host.Tap(KeyCode.Space);
         Slider s = Spawned;
         Host.Run(.6f);
@@ -287,7 +299,7 @@ public class SceneTests : World
         Host.Run(.3f);
         Assert.True(s && s.transform.localScale.x < 1);
         Host.Run(.3f);
-        Assert.Equal((false, 100f), ((bool)s, pot.GetBlendShapeWeight(0)));
+        Assert.Equal((false, 100f, false), ((bool)s, shaped, L("PotterWork")));
     }
 
     [Fact]
