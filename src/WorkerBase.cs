@@ -32,6 +32,7 @@ public class WorkerBase : WorkersHandler
     [Space(30)] [SerializeField] private NewEventDic newEventDic;
     private Dictionary<EventManager.PlotArcTypes, Transform> afterEventPlace;
     public bool dialogEventHappened = false;
+    private bool isTalking;
 
     // Animation parameter hashes for performance
     public static readonly int IsWalking = Animator.StringToHash(nameof(IsWalking));
@@ -47,10 +48,18 @@ public class WorkerBase : WorkersHandler
         _animator = GetComponent<Animator>();
         _workingPlaces = GetMatchingWorkplaces(this);
         afterEventPlace = newEventDic.ToDictionary();
-        DialogDisplayer.OnDialogFinished += () =>
-        {
-            dialogEventHappened = true;
-        };
+        DialogDisplayer.OnDialogFinished += SetDialogEventHappened;
+    }
+
+    private void OnDestroy()
+    {
+        EventManager.ChangePlotArcForAll -= OnSetPlotArch;
+        DialogDisplayer.OnDialogFinished -= SetDialogEventHappened;
+    }
+
+    private void SetDialogEventHappened()
+    {
+        dialogEventHappened = true;
     }
 
     private void Update()
@@ -61,7 +70,12 @@ public class WorkerBase : WorkersHandler
     public void OnSetPlotArch(EventManager.PlotArcTypes plotArcType)
     {
         currentPlotArch = plotArcType;
-        InvokeRandomAction();
+        // The routine restarts on each arc; a worker who is talking resumes it when the dialog ends.
+        if (!isTalking)
+        {
+            StopAllCoroutines();
+            InvokeRandomAction();
+        }
         CheckForCurrentPlotArch();
     }
 
@@ -72,6 +86,7 @@ public class WorkerBase : WorkersHandler
             if (plot.Key == currentPlotArch)
             {
                 StopAllCoroutines();
+                isTalking = false;
                 StartCoroutine(MoveToPlotArchPlace(plot.Value));
                 return;
             }
@@ -110,6 +125,7 @@ public class WorkerBase : WorkersHandler
     public void MoveToPlayer(Transform playerTransform)
     {
         StopAllCoroutines();
+        isTalking = true;
         StartCoroutine(DialogCoroutine(playerTransform));
         _worker.stoppingDistance = 2.8f;
     }
@@ -252,6 +268,7 @@ public class WorkerBase : WorkersHandler
 
 
         yield return new WaitUntil(() => dialogEventHappened);
+        isTalking = false;
         _worker.stoppingDistance = 1f;
         Debug.Log($"{dialogEventHappened}mfmfmfmfmfmf");
         dialogEventHappened = false;

@@ -209,14 +209,19 @@ public class StoryTests : World
             var d = new NewEventDic().Set("items", new[] { new NewEventDicItem { plotArch = PlotArcTypes.GateKeeperArch, finalDestination = place } });
             m = Worker<MinerBehavior>("Miner", default).Set("workerType", WorkerBase.WorkerType.Miner).Set("newEventDic", d);
         });
-        UnityEngine.Random.InitState(5);
+        UnityEngine.Random.InitState(11);
+        Arc(PlotArcTypes.FarmerArch); // the next arc restarts the one routine
         Arc(PlotArcTypes.BlackSmithArch);
         Host.Run(1.5f);
         Assert.Equal((V(4, 0, 0), true, 0), (m.transform.position, m.GetAnimator().GetBool("isWorking"), g.transform.childCount));
         Host.Run(2);
-        Assert.Equal("Stacked_Prefab_0", g.transform.GetChild(0).name);
+        Assert.Equal(("Stacked_Prefab_0", 1), (g.transform.GetChild(0).name, g.transform.childCount));
         Arc(PlotArcTypes.GateKeeperArch);
         Assert.Equal(place.position, m.transform.position);
+        Object.Destroy(m.gameObject);
+        Host.Frame();
+        Arc(PlotArcTypes.FarmerArch);
+        Assert.False(Logged(LogType.Error, "Coroutine"));
     }
 
     [Fact]
