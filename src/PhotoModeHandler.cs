@@ -39,6 +39,7 @@ public class PhotoModeHandler : MonoBehaviour
 
     private void ClosePhotoMode()
     {
+        StopAllCoroutines();
         Destroy(GetCurrentCamera().gameObject);
         canvas.SetActive(true);
         UnloadPhotoScene?.Invoke(SceneHandler.InteractionTypes.Photo);

@@ -206,6 +206,9 @@ public class SceneTests : World
         Assert.Equal((.5f, V(5, 2, 0)), (Time.timeScale, player.position));
         Host.Tap(KeyCode.P);
         Assert.Equal((false, true, 1f, false), ((bool)clone, ui.activeSelf, Time.timeScale, L("Photo")));
+        Host.Tap(KeyCode.P); Host.Tap(KeyCode.P); // shut within the second
+        Host.Run(1);
+        Assert.Equal(1f, Time.timeScale);
         System.Environment.SetEnvironmentVariable("HOME", old);
         Directory.Delete(home, true);
     }
