@@ -97,6 +97,14 @@ public class PhotoModeHandler : MonoBehaviour
         isTimeFreezed = true;
     }
 
+    private void OnDestroy()
+    {
+        EventManager.OpenPhotoMode -= HandlePhotoMode;
+        EventManager.TriedToInteract -= TakeScreenshot;
+        EventManager.HandleTimeEvent -= HandleTime;
+        EventManager.ChangePlayerPosition -= SetPlayerPosition;
+    }
+
     private CinemachineVirtualCamera GetCurrentCamera()
     {
         // Получаем активный Cinemachine Brain
