@@ -21,7 +21,7 @@ public class SliderHandler : MonoBehaviour
     {
         // Maps the slider onto Blend; a value of 5 gives 1 and 2.5 gives 0.5.
         float normalizedSliderValue = slider.value / 5;
-        jugAnimator.SetFloat("Blend", normalizedSliderValue);
+        jugAnimator?.SetFloat("Blend", normalizedSliderValue);
     }
 
     private void OnDestroy()

@@ -236,6 +236,9 @@ public class SceneTests : World
     [Fact] // J26
     public void JugSpinShowsTheSliderThatBlendsTheJugAndSlidersShapeThePot()
     {
+        Host.Build(() => Make<SliderHandler>().Set("slider", Ui<Slider>(Make<Canvas>().transform))); // no jug in the scene
+        Host.Frame();
+        Assert.False(Logged(LogType.Exception, ""));
         Pottery(0, 1); // the seed picks the slider first
         Assert.False(js.gameObject.activeSelf);
         Host.Tap(KeyCode.Space);
