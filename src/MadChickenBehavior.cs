@@ -11,10 +11,12 @@ public class MadChickenBehavior : MonoBehaviour
 
     void Start()
     {
-        EventManager.ChangePlotArcForAll += (plotArc) =>
-        {
-            StartCoroutine(StartMadChickenQuest(plotArc));
-        };
+        EventManager.ChangePlotArcForAll += OnSetPlotArch;
+    }
+
+    private void OnSetPlotArch(EventManager.PlotArcTypes plotArc)
+    {
+        StartCoroutine(StartMadChickenQuest(plotArc));
     }
 
     IEnumerator StartMadChickenQuest(EventManager.PlotArcTypes plotArc)
@@ -22,5 +24,10 @@ public class MadChickenBehavior : MonoBehaviour
         if (plotArc != EventManager.PlotArcTypes.FarmerArch) yield break;
 
         var questChicken = Instantiate(questChickenPathPrefab);
+    }
+
+    private void OnDestroy()
+    {
+        EventManager.ChangePlotArcForAll -= OnSetPlotArch;
     }
 }

@@ -134,6 +134,10 @@ public class ArcTests : World
         Assert.Equal(V(5, 0, 5), a.destination);
         Host.Run(1.5f);
         Assert.Equal(V(5, 0, 0), a.destination);
+        Object.Destroy(All<MadChickenBehavior>()[0]);
+        Host.Frame();
+        Arc(FarmerArch);
+        Assert.False(Logged(LogType.Error, "Coroutine"));
     }
 
     [Fact] // J15
