@@ -16,4 +16,9 @@ public class EnableQuestHat : MonoBehaviour
     {
         questHat.gameObject.SetActive(true);
     }
+
+    private void OnDestroy()
+    {
+        QuestHat.EnableHat -= ShowUpHatInDialogs;
+    }
 }
