@@ -29,4 +29,9 @@ public class ClickToCountinueHandler : MonoBehaviour
     yield return new WaitForSeconds(5f);
     textEffects.DOFade(1, 1.5f);
   }
+
+  private void OnDestroy()
+  {
+    pelviria.DialogBehaviour.OnDialogStartedAction -= StartStrugglingTimer;
+  }
 }

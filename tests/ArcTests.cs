@@ -328,5 +328,10 @@ public class ArcTests : World
         Assert.Equal(0, t.color.a);
         Host.Run(1.7f);
         Assert.Equal(1, t.color.a);
+        Host.Tap(KeyCode.Mouse0);
+        Object.Destroy(t.gameObject);
+        Host.Frame();
+        db.StartDialog(Graph(Sentence("A", "b")));
+        Assert.False(Logged(LogType.Error, "Coroutine"));
     }
 }
