@@ -67,8 +67,7 @@ public class DialogStarter : PlayerRoot
         {
             StartDialogAfterAdvancedInteraction();
         }
-
-        if (player.GetComponent<Animator>().GetBool("IsSitting1"))
+        else if (player.GetComponent<Animator>().GetBool("IsSitting1"))
         {
             dialogBehaviour.StartDialog(dialogGraph);
             canStartDialog = false;
