@@ -9,7 +9,6 @@ public class InteractingTypesHandler : MonoBehaviour
 
     private void Awake()
     {
-        SliderType?.Invoke();
         PerformAction();
     }
 

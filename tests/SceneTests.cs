@@ -332,5 +332,6 @@ public class SceneTests : World
         InteractingTypesHandler.SliderType += () => types[1]++;
         for (int i = 0; i < 100; i++) Make<InteractingTypesHandler>();
         Assert.InRange(types[0], 30, 70);
+        Assert.Equal(100, types.Sum());
     }
 }
