@@ -39,7 +39,7 @@ public class PointAndClickMovement : MonoBehaviour
         if (isWaitingForSecondClick)
         {
             StopCoroutine(WaitForDoubleClick());
-            navMeshAgent.SetDestination(GetObjectUnderAttack().point);
+            GetObjectUnderAttack();
             animator.SetBool(IsNerding, false);
             animator.SetBool(IsRunning, true);
         }

@@ -72,6 +72,9 @@ public class PlayerCameraTests : World
         Run(2);
         Near(V(5, 0, 0), a.transform.position);
         Assert.Equal((false, true), (a.GetBool("IsRunning"), a.GetBool("IsNerding")));
+        UnityEngine.Object.Destroy(UnityEngine.Object.FindObjectOfType<BoxCollider>()); // nothing under the mouse
+        Tap(Mouse1); Tap(Mouse1); Run(1);
+        Near(V(5, 0, 0), a.transform.position);
     }
 
     [Fact] // J40
