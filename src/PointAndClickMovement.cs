@@ -38,7 +38,7 @@ public class PointAndClickMovement : MonoBehaviour
     {
         if (isWaitingForSecondClick)
         {
-            StopCoroutine(WaitForDoubleClick());
+            StopAllCoroutines();
             GetObjectUnderAttack();
             animator.SetBool(IsNerding, false);
             animator.SetBool(IsRunning, true);
