@@ -26,7 +26,7 @@ public class DragObjects : MonoBehaviour
                 if (hit.collider.CompareTag("Draggable"))
                 {
                     selectedObject = hit.collider.gameObject; // Зберігаємо вибраний об'єкт
-                    zDistance = Vector3.Distance(mainCamera.transform.position, hit.point); // Фіксуємо відстань до об'єкта
+                    zDistance = Vector3.Dot(hit.point - mainCamera.transform.position, mainCamera.transform.forward); // Фіксуємо відстань до об'єкта
                     offset = selectedObject.transform.position - hit.point; // Зберігаємо відступ між випаданням та центром об'єкта
                 }
             }

@@ -44,13 +44,12 @@ public class PlayerCameraTests : World
     public void DragKeepsTheGrabDistance()
     {
         Transform box = null;
-        Build(() => { Make<DragObjects>().Set("mainCamera", Make<Camera>()); (box = Body("Box", V(0, 0, 10), 0).transform).tag = "Draggable"; });
-        Mouse(960, 540); Press(Mouse0); Frame();
-        Mouse(1500, 540); Frame();
-        Vector3 at = V(5.4848f, 0, 10);
-        Near(at, box.position);
-        Release(Mouse0); Frame(); Mouse(960, 540); Frame();
-        Near(at, box.position);
+        Build(() => { Make<DragObjects>().Set("mainCamera", Make<Camera>()); (box = Body("Box", V(5.4848f, 0, 10), 0).transform).tag = "Draggable"; });
+        Mouse(1500, 540); Press(Mouse0); Frame(); // grabbed away from the centre
+        Mouse(960, 540); Frame();
+        Near(V(0, 0, 10), box.position);
+        Release(Mouse0); Frame(); Mouse(1500, 540); Frame();
+        Near(V(0, 0, 10), box.position);
     }
 
     [Fact] // J39
