@@ -26,7 +26,7 @@ public class ObjectReturner : MonoBehaviour
         PlayerPositionHistory player = FindObjectOfType<PlayerPositionHistory>();
         Collider[] colliders = Physics.OverlapBox(
             transform.position, // Центр зоны
-            zoneSize,          // Размер зоны
+            zoneSize / 2,      // Половина размера зоны
             Quaternion.identity, // Ориентация зоны
             targetLayer          // Слои для поиска
         );

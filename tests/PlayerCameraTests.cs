@@ -91,13 +91,13 @@ public class PlayerCameraTests : World
     public void FallZoneReturnsToThePlace4SecondsAgo()
     {
         PlayerPositionHistory h = null;
-        Transform crate = null;
+        Transform crate = null, far = null;
         Build(() => { h = Make<PlayerPositionHistory>(); Make<ObjectReturner>(V(0, -10, 0)).Set("targetLayer", 8).transform.localScale = V(10, 1, 10); });
         for (int x = 0; x < 6; x++) { h.transform.position = V(x, 0, 0); Run(1); }
         Assert.Equal(V(2, 0, 0), h.Position4SecondsAgo);
-        Build(() => crate = Body("Crate", V(3, -10, 0), 3).transform);
+        Build(() => { crate = Body("Crate", V(3, -10, 0), 3).transform; far = Body("Out", V(8, -10, 0), 3).transform; });
         Frames(2);
-        Assert.Equal(V(2, 5, 0), crate.position);
+        Assert.Equal((V(2, 5, 0), -10f), (crate.position, far.position.y));
     }
 
     [Fact] // J42
