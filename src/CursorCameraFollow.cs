@@ -22,6 +22,8 @@ public class CursorCameraFollow : MonoBehaviour
     private Transform camTransform;
     private CinemachineVirtualCamera virtualCamera;
     private Quaternion initialRotation;
+    private Vector3 originalPosition;
+    private bool isShaking;
 
     private Vector2 screenCenter;
     private int lastScreenWidth;
@@ -58,12 +60,15 @@ public class CursorCameraFollow : MonoBehaviour
     // Apply and shake camera
     private void ApllyShakeEffect()
     {
-        Vector3 originalPosition = transform.localPosition;
+        // A hit during a shake keeps the position from before the first one.
+        if (!isShaking)
+            originalPosition = transform.position;
+        isShaking = true;
 
         // Killing running tweens first keeps overlapping shakes from stacking.
         transform.DOKill();
         
-        transform.DOShakePosition(duration, strength, vibrato, randomness).OnComplete(() => transform.DOMove(originalPosition, 0.5f));
+        transform.DOShakePosition(duration, strength, vibrato, randomness).OnComplete(() => transform.DOMove(originalPosition, 0.5f).OnComplete(() => isShaking = false));
     }
 
     

@@ -271,10 +271,10 @@ public class PlayerCameraTests : World
     public void CursorFollowTiltsAndShakes()
     {
         Transform c = null;
-        Build(() => c = Make<CursorCameraFollow>(default, typeof(VCam)).transform);
+        Build(() => (c = Make<CursorCameraFollow>(default, typeof(VCam)).transform).SetParent(Make("R", V(0, 5, 0)).transform));
         Mouse(1920, 1080); Run(3);
         Assert.True(Quaternion.Angle(Quaternion.Euler(-3.5355f, 3.5355f, 0), c.localRotation) < .01f);
-        Hit();
+        Hit(); Run(.2f); Hit(); // a second hit while it shakes
         Assert.NotEqual(Vector3.zero, c.position);
         Run(1.1f);
         Near(Vector3.zero, c.position);
