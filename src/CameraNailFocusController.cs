@@ -61,7 +61,7 @@ public class CameraNailFocusController : MonoBehaviour
             .SetEase(moveEase)
             .OnComplete(() => {
                 isMoving = false;
-                numberOfCompletedNails = 0;
+                numberOfCompletedNails -= 4;
             });
     }
 }

@@ -224,9 +224,10 @@ public class ForgeTests : World
         n[3].OnTriggerActivated(null);
         Host.Run(4.9f);
         Assert.False(cam.position == V(0, 0, 9));
+        n[4].OnTriggerActivated(null); // counted, though the camera still moves
         Host.Run(.2f);
         Assert.True(cam.position == V(0, 0, 9));
-        foreach (MoveOnClick x in n.Skip(4)) x.OnTriggerActivated(null);
+        foreach (MoveOnClick x in n.Skip(5)) x.OnTriggerActivated(null);
         Host.Run(5.1f);
         Assert.True(cam.position == V(5, 0, 0));
     }
