@@ -53,6 +53,7 @@ public class CameraEffectHandlerNEW : MonoBehaviour
             Vector3 newPosition = pivotPoint.position + rotatedOffset;
 
             targetRotation = rotation * targetRotation;
+            followOffset = rotation * followOffset;
 
             transform.position = newPosition;
         }

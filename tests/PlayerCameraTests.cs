@@ -195,7 +195,7 @@ public class PlayerCameraTests : World
         Near(V(-10, 0, 0), c.transform.position);
         c.followTarget = Make("T", V(1, 0, 0)).transform;
         Run(3);
-        Near(V(1, 5, -10), c.transform.position);
+        Near(V(-9, 5, 0), c.transform.position); // the offset turned with the orbit
         Assert.Equal(90, c.transform.eulerAngles.y, 1);
         float Z(float s) { Axis("Mouse ScrollWheel", s); Frame(); return d.m_PathPosition; }
         Assert.Equal((.2, 1f), (Math.Round(Z(.1f), 4), Z(1)));
