@@ -45,7 +45,8 @@ public class CurrentTaskVisualizer : MonoBehaviour
     private void OnSetPlotArch(PlotArcTypes plotArcType)
     {
         // The arc and the text change only after the 1.5 s fade-out completes, so the old goal
-        // never swaps mid-fade.
+        // never swaps mid-fade. The earlier goal's hide is stopped.
+        StopAllCoroutines();
         currentTaskText.DOFade(0, 1.5f).OnComplete(() =>
         {
             currentPlotArch = plotArcType;
