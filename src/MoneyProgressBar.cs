@@ -54,7 +54,7 @@ public class MoneyProgressBar : MonoBehaviour
         if (hideCoroutine != null)
             StopCoroutine(hideCoroutine);
 
-        StartCoroutine(ShowAndHide());
+        hideCoroutine = StartCoroutine(ShowAndHide());
 
         float newProgress = Mathf.Clamp01(progressBar.fillAmount + progressAmount);
         progressBar.DOFillAmount(newProgress, 1f).SetEase(Ease.InBounce);
