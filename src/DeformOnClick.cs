@@ -103,6 +103,8 @@ public class DeformOnClick : MonoBehaviour, ITriggerHandler
         currentParticleCount = Mathf.Max(0,
         currentParticleCount - Mathf.CeilToInt(initialParticleCount * particleReductionPerHit));
 
+        if (deformationParticles == null) return;
+
         var main = deformationParticles.main;
         main.maxParticles = currentParticleCount;
     }
