@@ -30,6 +30,12 @@ public class PositionSaver : MonoBehaviour
                 savedPositions.Add(obj.transform.position); 
                 savedRotations.Add(obj.transform.rotation); 
             } 
+            else
+            {
+                // Keeps the saved lists in step with the objects' indices.
+                savedPositions.Add(default);
+                savedRotations.Add(default);
+            }
         } 
     }
 
