@@ -18,7 +18,8 @@ public class CutscenePlayer : MonoBehaviour
 
     private void Start()
     {
-        director = GetComponent<PlayableDirector>();
+        if (director == null)
+            director = GetComponent<PlayableDirector>();
         cutsceneTrigger = GetComponent<BoxCollider>();
 
         if (director == null)
