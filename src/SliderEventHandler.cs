@@ -17,7 +17,7 @@ public class SliderEventHandler : MonoBehaviour
     {
         slider = GetComponent<Slider>();
         rectTransform = GetComponent<RectTransform>();
-        parentContainer = GetComponent<RectTransform>();
+        parentContainer = transform.parent.GetComponent<RectTransform>();
 
         SetRandomPosition();
     }
