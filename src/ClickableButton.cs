@@ -30,7 +30,7 @@ public class ClickableButton : MonoBehaviour, IPointerClickHandler
     private void DisappearEffect() 
     {
         StopAllCoroutines();
-        DOTween.Kill(this.gameObject);
+        DOTween.Kill(transform);
 
         transform.DOScale(new Vector3(1.2f, 1.2f, 1f), 0.1f)
             .OnComplete(() =>
