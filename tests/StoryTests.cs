@@ -122,7 +122,7 @@ public class StoryTests : World
             Worker<BlackSmithBehavior>("Far", V(0, 0, 12));
             w = Worker<BlackSmithBehavior>("BlackSmith", V(8, 0, 6));
         });
-        Host.Resource("BlackSmithDialogs/BlackSmithGateKeeperArchDialog", Graph(Sentence("BlackSmith", "Hi.")));
+        Host.Resource("BlackSmithDialogs/BlackSmithGateKeeperArchDialog", Graph(Sentence("BlackSmith", "Hi.")).Set("nextArcType", PlotArcTypes.FarmerArch));
         UnityEngine.Random.InitState(0);
         Arc(PlotArcTypes.GateKeeperArch);
         Host.Tap(KeyCode.C);
