@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 using DG.Tweening;
-using static UnityEngine.UI.GridLayoutGroup;
 
 public class ForgeHammerHandler : MonoBehaviour
 {

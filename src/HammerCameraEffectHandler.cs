@@ -1,7 +1,6 @@
 using Cinemachine;
 using DG.Tweening;
 using UnityEngine;
-using static UnityEngine.GraphicsBuffer;
 
 public class HammerCameraEffectHandler : MonoBehaviour
 {

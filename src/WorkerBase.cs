@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using pelviria;
-using PathCreation.Examples;
 using UnityEngine;
 using UnityEngine.AI;
 using Random = UnityEngine.Random;

@@ -101,11 +101,6 @@ namespace UnityEngine
 
     public class RenderTexture : Texture { }
 
-    public sealed class GraphicsBuffer
-    {
-        GraphicsBuffer() { }
-    }
-
     public class SkinnedMeshRenderer : Renderer
     {
         [SerializeField] List<float> m_BlendShapeWeights;
@@ -135,19 +130,4 @@ namespace UnityEngine
             public int maxParticles { get => system.m_MaxParticles; set => system.m_MaxParticles = value; }
         }
     }
-}
-
-namespace UnityEngine.Rendering
-{
-    static class NamespacePlaceholder { }
-}
-
-namespace UnityEngine.Assertions
-{
-    static class NamespacePlaceholder { }
-}
-
-namespace UnityEngine.Serialization
-{
-    static class NamespacePlaceholder { }
 }

@@ -55,6 +55,4 @@ namespace UnityEngine.UI
                 .Where(g => !g.destroyed && g.enabled && g.raycastTarget && g.Holds(eventData.position))
                 .Reverse().Select(g => new RaycastResult { gameObject = g.gameObject }));
     }
-
-    public class GridLayoutGroup : MonoBehaviour { }
 }
