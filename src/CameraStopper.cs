@@ -12,7 +12,7 @@ public class CameraStopper : MonoBehaviour
         CameraTrack = virtualCamera.LookAt.gameObject;
     }
 
-    public IEnumerator MyCoroutine()
+    public IEnumerator PauseLookAt()
     {
         virtualCamera.LookAt = null;
 

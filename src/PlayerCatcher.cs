@@ -18,7 +18,7 @@ public class PlayerCatcher : MonoBehaviour
     {
         if (other.CompareTag("Player"))
         {
-            StartCoroutine(CameraStopper.MyCoroutine());
+            StartCoroutine(CameraStopper.PauseLookAt());
             StartCoroutine(CameraGlider.MoveAlongCurve());
 
             StartCoroutine(PlayerReturnerNEW.MoovePlayerBack());  //по прикоснавению возвращает игрока назад и гасит камеру на время этого сценария
