@@ -4,18 +4,18 @@ using UnityEngine.Playables;
 
 public class GateActivationOnEnter : MonoBehaviour
 {
-    public Animator Animatorrrararararrr;
+    public Animator animator;
 
     private void Start()
     {
-        Animatorrrararararrr = GetComponent<Animator>();
+        animator = GetComponent<Animator>();
 
     }
 
     private void OnTriggerEnter(Collider other)
     {
         
-            Animatorrrararararrr.SetBool("OPEN", true);
+            animator.SetBool("OPEN", true);
         
     }
 }
