@@ -14,13 +14,13 @@ public class BlackSmithBehavior : WorkerBase
 
     public override void InvokeRandomAction()
     {
-        Dictionary <Action,int> bs = new Dictionary <Action,int> ();
+        Dictionary <Action,int> actions = new Dictionary <Action,int> ();
 
-        bs.Add(() => StartCoroutine(base.IdleCoroutine()), 10);
-        bs.Add(() => StartCoroutine(base.MoveToWorkplace()), 60);
-        bs.Add(() => StartCoroutine(base.MoveToRandomPoint()), 30);
+        actions.Add(() => StartCoroutine(base.IdleCoroutine()), 10);
+        actions.Add(() => StartCoroutine(base.MoveToWorkplace()), 60);
+        actions.Add(() => StartCoroutine(base.MoveToRandomPoint()), 30);
 
-        PerformAction(bs);
+        PerformAction(actions);
 
     }
 }
