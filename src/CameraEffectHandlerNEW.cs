@@ -43,8 +43,7 @@ public class CameraEffectHandlerNEW : MonoBehaviour
 
         if (Mathf.Abs(mouseX) > 0.01f)
         {
-            float direction = 1f;
-            Quaternion rotation = Quaternion.AngleAxis(mouseX * rotationSpeed * direction, Vector3.up);
+            Quaternion rotation = Quaternion.AngleAxis(mouseX * rotationSpeed, Vector3.up);
 
             Vector3 offsetFromPivot = transform.position - pivotPoint.position;
 

@@ -23,7 +23,7 @@ public class MadChickenBehavior : MonoBehaviour
     {
         if (plotArc != EventManager.PlotArcTypes.FarmerArch) yield break;
 
-        var questChicken = Instantiate(questChickenPathPrefab);
+        Instantiate(questChickenPathPrefab);
     }
 
     private void OnDestroy()
